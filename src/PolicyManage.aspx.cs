@@ -61,11 +61,11 @@ public class View_Page_ServicePlan_PolicyManage : System.Web.UI.Page, IRequiresS
         // it the detail form's save event would not reach this page.
         policyDetails.PolicyAdded += PolicyAddedSomeThing;
 
-        // Re-read from the controller on every request, including postbacks, so the grid never
-        // relies on the shared copy from an earlier request.
+        // Re-read from the controller on every request, including postbacks. The page is bound on
+        // the first request only, so a postback keeps its posted values and the grid's state.
         pCollection = policyController.GetPolicyList();
         PolicyGrid.DataSource = pCollection;
-        this.Page.DataBind();
+        if (!IsPostBack) this.Page.DataBind();
     }
 
     protected void PolicyGrid_NeedDataSource(object sender, GridNeedDataSourceEventArgs e)
@@ -168,9 +168,9 @@ public class View_Page_ServicePlan_PolicyManage : System.Web.UI.Page, IRequiresS
 
     protected void PolicyGrid_Load(object sender, EventArgs e)
     {
-        // Binds the whole page only while initFlag is still true. The flag is static, so only the
-        // first grid load in the app domain takes this branch.
-        if( initFlag == true)
+        // Binds the whole page only while initFlag is still true and on no postback. The flag is
+        // static, so only the first grid load in the app domain takes this branch.
+        if( initFlag == true && !IsPostBack)
         {
             this.Page.DataBind();
         }
