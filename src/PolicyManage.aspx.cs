@@ -12,10 +12,10 @@ public class View_Page_ServicePlan_PolicyManage : System.Web.UI.Page, IRequiresS
 {
     IPolicyController policyController = new PolicyController();
     /// <summary>
-    /// Static, so one list is shared by all requests. Each page load, AJAX request, add or modify
-    /// replaces it, and NeedDataSource rebinds from whatever was stored last.
+    /// This request's list. Each page load, AJAX request, add or modify replaces it, and
+    /// NeedDataSource rebinds from whatever was stored last.
     /// </summary>
-    protected static PolicyCollection pCollection = null;
+    protected PolicyCollection pCollection = null;
 
     protected RadAjaxManager RadAjaxManager1;
     protected RadAjaxLoadingPanel RadAjaxLoadingPanel1;
