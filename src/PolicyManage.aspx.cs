@@ -80,8 +80,7 @@ public class View_Page_ServicePlan_PolicyManage : System.Web.UI.Page, IRequiresS
         // Fills the box with 10 items whose text is "0" through "9".
         for (int i = 0; i < 10; ++i)
         {
-            RadComboBoxItem cItem = new RadComboBoxItem(i.ToString());
-            r.Items.Add(cItem);
+            r.Items.Add(new RadComboBoxItem(i.ToString()));
         }
     }
 
@@ -109,9 +108,7 @@ public class View_Page_ServicePlan_PolicyManage : System.Web.UI.Page, IRequiresS
         PolicyGrid.MasterTableView.GetColumn("DetailButton").Visible = false;
 
         PolicyGrid.MasterTableView.ItemStyle.BorderStyle = System.Web.UI.WebControls.BorderStyle.Solid;
-        // Parsed from the enum name, so this throws at runtime if Xlsx is not a member of
-        // GridExcelExportFormat.
-        PolicyGrid.ExportSettings.Excel.Format = (GridExcelExportFormat)Enum.Parse(typeof(GridExcelExportFormat), "Xlsx");
+        PolicyGrid.ExportSettings.Excel.Format = GridExcelExportFormat.Xlsx;
         // IgnorePaging exports every row, not just the current page.
         PolicyGrid.ExportSettings.IgnorePaging = true;
         PolicyGrid.ExportSettings.ExportOnlyData = true;
@@ -152,7 +149,7 @@ public class View_Page_ServicePlan_PolicyManage : System.Web.UI.Page, IRequiresS
     {
         // Tab index 0 is the modify view and index 1 is the add view. PolicyAddedSomeThing uses
         // the same indexes.
-        policyDetails.isPageDetail = (ViewChooser.SelectedIndex == 0) ? true : false;
+        policyDetails.isPageDetail = ViewChooser.SelectedIndex == 0;
 
         UpdateSelectedView();
     }
@@ -170,7 +167,7 @@ public class View_Page_ServicePlan_PolicyManage : System.Web.UI.Page, IRequiresS
     {
         // Binds the whole page only while initFlag is still true and on no postback. The flag is
         // static, so only the first grid load in the app domain takes this branch.
-        if( initFlag == true && !IsPostBack)
+        if( initFlag && !IsPostBack)
         {
             this.Page.DataBind();
         }
