@@ -59,7 +59,7 @@ public class View_Page_ServicePlan_PolicyManage : System.Web.UI.Page, IRequiresS
     {
         // Attached on every load, because handlers on controls do not survive postbacks. Without
         // it the detail form's save event would not reach this page.
-        policyDetails.PolicyAdded += PolicyAddedSomeThing;
+        policyDetails.PolicyAdded += policyDetails_PolicyAdded;
 
         // Re-read from the controller on every request, including postbacks. The page is bound on
         // the first request only, so a postback keeps its posted values and the grid's state.
@@ -147,7 +147,7 @@ public class View_Page_ServicePlan_PolicyManage : System.Web.UI.Page, IRequiresS
 
     protected void ViewChooser_TabClick(object sender, RadTabStripEventArgs e)
     {
-        // Tab index 0 is the modify view and index 1 is the add view. PolicyAddedSomeThing uses
+        // Tab index 0 is the modify view and index 1 is the add view. policyDetails_PolicyAdded uses
         // the same indexes.
         policyDetails.isPageDetail = ViewChooser.SelectedIndex == 0;
 
@@ -192,7 +192,7 @@ public class View_Page_ServicePlan_PolicyManage : System.Web.UI.Page, IRequiresS
         }
     }
 
-    protected void PolicyAddedSomeThing(object sender, EventArgs e)
+    protected void policyDetails_PolicyAdded(object sender, EventArgs e)
     {
         try
         {
